@@ -7,8 +7,8 @@ public class IntroScript : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		// Each launch restarts puzzle progress.
-		PlayerPrefs.SetInt("bombs", 0);
+		// Each launch restarts puzzle progress, unless it reopens a finished game.
+		if (PlayerPrefs.GetInt("state") == 0) PlayerPrefs.SetInt("bombs", 0);
 		
 		if (!PlayerPrefs.HasKey("state"))
 		{
