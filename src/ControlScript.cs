@@ -320,7 +320,7 @@ public class ControlScript : MonoBehaviour
 			}
 		}
 		
-		int check = CheckFlow(i, j, 0, true);
+		CheckFlow(i, j, 0, true);
 		
 		int numbombs = 0;
 		
